@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SaveGame : MonoBehaviour
+{
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

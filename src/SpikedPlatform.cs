@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SpikedPlatform : Cell {
+
+    public override void Enter()
+    {
+        playerStats.ReceiveDamage();
+    }
+}
