@@ -25,6 +25,7 @@ public static class Program {
 		Screen.height = 800;
 		Scenes.Register ();
 		Engine.quit = false;
+		shown_level = null;
 		Engine.LoadLevel (scene);
 		showLevel ();
 	}

@@ -41,6 +41,15 @@ static class Play {
 
 	public static T Find<T> () where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T> (); }
 
+	// Every live component of a type
+	public static System.Collections.Generic.List<T> All<T> () where T : Component {
+		System.Collections.Generic.List<T> all = new System.Collections.Generic.List<T> ();
+		foreach (GameObject go in Engine.objects) {
+			all.AddRange (go.components.FindAll (c => c is T).ConvertAll (c => (T)c));
+		}
+		return all;
+	}
+
 	public static bool Drawn (Texture texture) {
 		return GUI.draws.Exists (d => d.Value == texture);
 	}
