@@ -143,7 +143,7 @@ public class FallingBlocks : MonoBehaviour {
 
             if (block_end_transform != null) {
                 //help text appear after block enters screen
-                if (block_end_transform.position.y < 4 && references.Game_status.Tutorial_stage == 1) { references.Tut.ActivatePhase(2); }
+                if (block_end_transform.position.y < 4 && references.Game_status.Tutorial_stage == 1 && !references.Game_status.Tutorial_pause) { references.Tut.ActivatePhase(2); }
 
                 //lock
                 if (block_end_transform.position.y - path_end_transform.position.y < block_lock_distance) {

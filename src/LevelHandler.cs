@@ -48,11 +48,11 @@ public class LevelHandler : MonoBehaviour {
 		if (level_stage >= 5 && !boss_fight) {
 			startBossFight ();
 		}
-		for (int i = 0; i < new_cells_per_turn; i++) {
-			addNewCell ();
-		}
 		if (boss_fight && current_tnt == null) {
 			throwTNT ();
+		}
+		for (int i = 0; i < new_cells_per_turn; i++) {
+			addNewCell ();
 		}
 	}
 	
@@ -60,8 +60,9 @@ public class LevelHandler : MonoBehaviour {
 		bool spiked = Random.value < spiked_chance;
 		Cell cell = Instantiate (spiked ? spiked_platform : plain_cell) as Cell;
 		references.Grid_handler.AddCell (cell);
-		// AddCell destroys the cell when its place on the top row is taken
-		if (spiked || references.Grid_handler.game_grid [cell.grid_x, cell.grid_y] != cell) {
+		// AddCell destroys the cell when its place on the top row is taken; a cell under a TNT
+		// carries nothing, so that the toad fights the TNT
+		if (spiked || references.Grid_handler.game_grid [cell.grid_x, cell.grid_y] != cell || references.Grid_handler.special_cells [cell.grid_x, cell.grid_y] != null) {
 			return;
 		}
 		

@@ -62,7 +62,7 @@ public class OneSideGun : Enemy {
 
     protected override void EnemyUpdate()
     {
-        if(references.Game_status.Tutorial_stage == 3 && cell.grid_y <= 4) {
+        if(references.Game_status.Tutorial_stage == 3 && cell.grid_y <= 4 && !references.Game_status.Tutorial_pause) {
             references.Tut.ActivatePhase(4);
         }
 
