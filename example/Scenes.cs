@@ -194,8 +194,9 @@ public static class Scenes {
 		LevelHandler level = cam.AddComponent<LevelHandler> ();
 		PlayerStats stats = cam.AddComponent<PlayerStats> ();
 		PlayerInput input = cam.AddComponent<PlayerInput> ();
-		FallingBlocks blocks = cam.AddComponent<FallingBlocks> ();
+		// GridDrawing hides the path previews each frame before FallingBlocks shows them
 		GridDrawing drawing = cam.AddComponent<GridDrawing> ();
+		FallingBlocks blocks = cam.AddComponent<FallingBlocks> ();
 		cam.AddComponent<ScreenShake> ();
 		GUIDrawing gui = cam.AddComponent<GUIDrawing> ();
 		Tutorial tutorial = cam.AddComponent<Tutorial> ();
