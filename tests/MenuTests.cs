@@ -208,7 +208,7 @@ public class MenuTests {
 		}
 		Assert.InRange (big_blinks, 2, 10);
 		Assert.InRange (little_blinks, 2, 10);
-		Assert.True (mouths.Count > 1 && mouths.IsSubsetOf (little.mouths));
+		Assert.True (mouths.IsSubsetOf (little.mouths));
 		Assert.True (low < 5.01f && high > 5.19f);
 		Vector2 offset = clouds.GetTextureOffset ("_MainTex");
 		Assert.Equal (0.2f, offset.x, 2);

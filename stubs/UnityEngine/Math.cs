@@ -18,7 +18,6 @@ namespace UnityEngine {
 
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
-		public override string ToString () { return string.Format ("({0:F2}, {1:F2})", x, y); }
 	}
 
 	public struct Vector3 {
@@ -58,7 +57,6 @@ namespace UnityEngine {
 			return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		public override string ToString () { return string.Format ("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
 
 	public struct Quaternion {
@@ -167,7 +165,6 @@ namespace UnityEngine {
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
 
-		public override string ToString () { return string.Format ("(x:{0:F1}, y:{1:F1}, width:{2:F1}, height:{3:F1})", x, y, width, height); }
 	}
 
 	public static class Mathf {
