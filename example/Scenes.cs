@@ -83,8 +83,6 @@ public static class Scenes {
 			menuBubble ("main_menu_button_settings", new Vector3 (-20, -6, 0), 1.5f),
 			menuBubble ("main_menu_button_credits", new Vector3 (40, -6, 0), 1.5f)
 		};
-		menu.mano = art ("mano");
-		menu.mano_click = art ("mano_click");
 		GameObject black_screen = make ("black_screen", new Vector3 (0, 0, 1), cam.transform);
 		paint (black_screen).enabled = false;
 		menu.black_screen = black_screen.transform;
@@ -106,7 +104,6 @@ public static class Scenes {
 
 		// Six stages, the last the boss's; each stage is its click bubble's own transform
 		stages.level = 1;
-		stages.bolla_off = settings.bolla_off;
 		stages.numeri_off = arts ("numero_off", 6);
 		stages.level_click_positions = new MenuBubble[6];
 		stages.level_stages = new Transform[6];
@@ -221,7 +218,6 @@ public static class Scenes {
 		grid.grid_width = 5;
 		grid.grid_height = 11;
 		grid.easy_turn_duration = 0.6f;
-		grid.turbine_snd = clip ("turbine");
 		GameObject locks = make ("path_end_lock_positions", Vector3.zero);
 		dockings (locks.transform);
 
@@ -310,8 +306,6 @@ public static class Scenes {
 		gui.pause_resume = art ("pause_resume", 512, 128);
 		gui.pause_main_menu = art ("pause_main_menu", 512, 128);
 		gui.restart_game_over = art ("restart_game_over", 512, 128);
-		gui.mano = art ("mano");
-		gui.mano_click = art ("mano_click");
 
 		tutorial.tap_a_bubble = art ("tap_a_bubble", 512, 256);
 		tutorial.slide_finger = art ("slide_finger", 512, 256);
@@ -330,7 +324,7 @@ public static class Scenes {
 
 		GameObject princess = make ("princess", new Vector3 (4, -2, -6.5f));
 		paint (princess);
-		sound (princess, clip ("telekinesis", 1f));
+		sound (princess);
 		PrincessMovement princess_movement = princess.AddComponent<PrincessMovement> ();
 		princess_movement.speed = 2f;
 		princess_movement.telekinesis_line = make ("telekinesis_line", Vector3.zero, princess.transform).AddComponent<LineRenderer> ();
