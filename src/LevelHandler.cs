@@ -29,6 +29,10 @@ public class LevelHandler : MonoBehaviour {
 	
 	References references;
 	
+	// The boss throws its TNT on row 3: a block takes the toad at most three rows up from row 0,
+	// where each walk's turns bring it back, so the toad can reach the TNT before it explodes
+	const int TNT_ROW = 3;
+	
 	// Only one coin at a time, and one TNT at a time
 	bool coin_in_grid;
 	TNT current_tnt;
@@ -60,9 +64,8 @@ public class LevelHandler : MonoBehaviour {
 		bool spiked = Random.value < spiked_chance;
 		Cell cell = Instantiate (spiked ? spiked_platform : plain_cell) as Cell;
 		references.Grid_handler.AddCell (cell);
-		// AddCell destroys the cell when its place on the top row is taken; a cell under a TNT
-		// carries nothing, so that the toad fights the TNT
-		if (spiked || references.Grid_handler.game_grid [cell.grid_x, cell.grid_y] != cell || references.Grid_handler.special_cells [cell.grid_x, cell.grid_y] != null) {
+		// AddCell destroys the cell when its place on the top row is taken
+		if (spiked || references.Grid_handler.game_grid [cell.grid_x, cell.grid_y] != cell) {
 			return;
 		}
 		
@@ -90,10 +93,16 @@ public class LevelHandler : MonoBehaviour {
 		references.Game_status.StartBossFight ();
 	}
 	
-	// The boss throws a TNT at the top row of its own column
+	// The boss throws a TNT at its own column, on a turn when that cell carries nothing, so that the
+	// toad fights the TNT
 	void throwTNT () {
+		GridHandler grid = references.Grid_handler;
+		Cell under = grid.game_grid [grid.grid_width / 2, TNT_ROW];
+		if (grid.special_cells [grid.grid_width / 2, TNT_ROW] != null || (under != null && under.cell_content != null)) {
+			return;
+		}
 		SpecialCell target = Instantiate (special_cell) as SpecialCell;
-		references.Grid_handler.CreateSpecialCellTNT (target, references.Grid_handler.grid_height - 1, references.Grid_handler.grid_width / 2, false);
+		grid.CreateSpecialCellTNT (target, TNT_ROW, grid.grid_width / 2, false);
 		current_tnt = Instantiate (tnt, references.boss.transform.position, Quaternion.identity) as TNT;
 		current_tnt.grid_cell_reference = target;
 	}

@@ -127,16 +127,27 @@ public class LevelTests {
 		Play.NoErrors ();
 	}
 
-	// The toad climbs to the landed TNT and defeats it; it flies up into the boss
+	// The player taps a block bubble made a straight vertical block, and holds the touch above the
+	// path end until the block docks there
+	static void dockAbove () {
+		FallingBlocks blocks = R.Falling_blocks;
+		until (() => idle () && blocks.bubble1.activeBubble);
+		Play.Wait (0.5f);
+		blocks.bubble1.blockIndex = 1;
+		Play.Tap (blocks.bubble1);
+		Vector3 hold = Camera.main.WorldToScreenPoint (R.Grid_handler.path_end.transform.position + Vector3.up * 2);
+		Program.Run (string.Format ("down {0} {1}", hold.x, hold.y));
+		until (() => !blocks.blockExist, 10);
+		Program.Run ("up");
+	}
+
+	// Blocks docked above the toad take it to the landed TNT, which flies up into the boss
 	static void hitBoss () {
-		until (idle);
-		for (int i = 0; i < 5 && landedTNT () == null; i++) {
-			climb (1);
-			until (idle);
-		}
 		int lives = R.boss.current_lives;
-		climb (landedTNT ().grid_cell_reference.grid_y - R.Toad.GetCurrentCell ().grid_y);
-		until (() => R.boss.current_lives < lives);
+		for (int walks = 0; walks < 3 && R.boss.current_lives == lives; walks++) {
+			dockAbove ();
+			until (() => R.boss.current_lives < lives || idle ());
+		}
 		Assert.Equal (lives - 1, R.boss.current_lives);
 	}
 
@@ -153,10 +164,9 @@ public class LevelTests {
 		Assert.True (r.Level_handler.boss_fight && r.boss.active && r.Game_status.BossFight);
 		Assert.True (music.boss_theme.isPlaying);
 		Assert.False (music.level_theme.isPlaying);
-		Program.Frames (2);
-		TNT tnt = landedTNT ();
-		Assert.Equal (2, tnt.grid_cell_reference.grid_x);
-		Assert.Equal (10, tnt.grid_cell_reference.grid_y);
+		Assert.Equal (2, Play.Find<TNT> ().grid_cell_reference.grid_x);
+		Assert.Equal (3, Play.Find<TNT> ().grid_cell_reference.grid_y);
+		Program.Frames (1);
 		Assert.Equal (3, drawn (r.GUI_drawing.hud_boss_hp));
 		Assert.Equal (0, drawn (r.GUI_drawing.hud_coin) + drawn (r.GUI_drawing.hud_coin_empty));
 		for (int hits = 1; hits <= 3; hits++) {
@@ -165,6 +175,7 @@ public class LevelTests {
 			Program.Frames (1);
 			Assert.Equal (3 - hits, drawn (r.GUI_drawing.hud_boss_hp));
 		}
+		Assert.Equal (3, r.Player_stats.current_hearts);
 		Assert.True (r.Game_status.victory);
 		float won = Time.time;
 		Play.Wait (4);
@@ -256,21 +267,22 @@ public class LevelTests {
 		Assert.Equal (new Vector3 (1.6f, 1.6f, 1), R.Falling_blocks.bubble2.transform.localScale);
 	}
 
-	// The turn that throws a TNT fills the top row with pickups: none may sit under the TNT
+	// The boss throws no TNT onto a cell that carries a pickup, which the toad would fight forever
 	[Fact]
-	public void TNTOnTheTopRowIsDefeatedWhateverTheTurnBrought () {
+	public void TNTWaitsForACellThatCarriesNothing () {
 		start ("Tutorial", "4", "LoadStage", "5");
 		calm ();
-		R.Level_handler.pickup_chance = 1;
-		R.Level_handler.new_cells_per_turn = 100;
+		Cell pickup = put (R.Level_handler.plain_cell, 2, 4, R.Level_handler.pickups [0]);
 		drop ();
 		until (() => R.Grid_handler.turn_to_be_done == 2);
-		R.Level_handler.new_cells_per_turn = 0;
+		Assert.True (R.Game_status.BossFight);
+		Assert.Null (Play.Find<TNT> ());
 		until (idle);
-		Cell cell = R.Grid_handler.game_grid [2, 8];
-		Assert.NotNull (cell);
-		climb (8);
-		until (() => R.boss.current_lives == 2 && R.Toad.GetCurrentCell () == cell, 10);
+		Assert.Equal (1, pickup.grid_y);
+		Assert.Equal (2, Play.Find<TNT> ().grid_cell_reference.grid_y);
+		dockAbove ();
+		until (() => R.boss.current_lives == 2, 5);
+		Assert.True (R.Player_stats.shield);
 		Play.NoErrors ();
 	}
 
@@ -278,27 +290,31 @@ public class LevelTests {
 	public void TNTLeftAloneHurtsUpToThreeCellsAway () {
 		start ("Tutorial", "4", "LoadStage", "5");
 		calm ();
-		drop ();
-		played ();
+		// A one-turn walk: the TNT lands after the turn's end, on row 3, and counts from the next
+		climb (1);
+		until (idle);
+		until (() => landedTNT () != null, 2);
 		TNT tnt = landedTNT ();
-		climb (2);
+		Assert.Equal (3, tnt.grid_cell_reference.grid_y);
+		walk (3, 0);
 		until (idle);
 		Assert.True (tnt.renderer.enabled);
-		climb (3);
+		walk (2, 0);
 		until (idle);
-		// The second turn end at row 6 or below: it explodes at row 3, the toad at row 0
+		// The second turn end: it explodes three rows above the toad
 		Assert.False (tnt.renderer.enabled);
 		Assert.Equal (2, R.Player_stats.current_hearts);
 		until (() => Play.Find<TNT> () == null, 3);
-		climb (4);
-		until (idle);
-		tnt = landedTNT ();
-		Assert.Equal (7, tnt.grid_cell_reference.grid_y);
-		climb (2);
-		until (idle);
+		Play.Wait (3);
 		climb (1);
 		until (idle);
-		// It explodes at row 4, out of reach
+		until (() => landedTNT () != null, 2);
+		tnt = landedTNT ();
+		walk (3, 0);
+		until (idle);
+		walk (4, 0);
+		until (idle);
+		// Outside its row and column, the toad is out of reach
 		Assert.False (tnt.renderer.enabled);
 		Assert.Equal (2, R.Player_stats.current_hearts);
 	}

@@ -235,7 +235,7 @@ namespace UnityEngine {
 
 	// Kept in a file, so that settings and progress outlive a restart.
 	public static class PlayerPrefs {
-		public static string path = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), "toad-game", "PlayerPrefs.txt");
+		public static string path = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "toad-game", "PlayerPrefs.txt");
 		static Dictionary<string, int> values;
 		static string loaded_path;
 
