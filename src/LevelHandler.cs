@@ -93,8 +93,8 @@ public class LevelHandler : MonoBehaviour {
 		references.Game_status.StartBossFight ();
 	}
 	
-	// The boss throws a TNT at its own column, on a turn when that cell carries nothing, so that the
-	// toad fights the TNT
+	// The boss throws a TNT on TNT_ROW of its own column, on a turn when that cell carries nothing, so
+	// that the toad fights the TNT
 	void throwTNT () {
 		GridHandler grid = references.Grid_handler;
 		Cell under = grid.game_grid [grid.grid_width / 2, TNT_ROW];
