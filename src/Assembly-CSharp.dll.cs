@@ -535,7 +535,7 @@ public class ScreenShake : MonoBehaviour {
 	
 	public Vector3 computeShakeAmountX (int i)
 	{
-		return UnityEngine.Random.Range(-shakeAmounts[i].x, shakeAmounts[i].x) * Vector3.forward;
+		return UnityEngine.Random.Range(-shakeAmounts[i].x, shakeAmounts[i].x) * Vector3.right;
 	}
 	
 	public Vector3 computeShakeAmountY (int i)

@@ -30,7 +30,7 @@ public class Bomb : CellObject {
     }
 
     public override void GridNewTurn() {
-        if(landing_pos_reached && phase != 4) {
+        if(landing_pos_reached && phase == 2) {
             phase = 3;
             animation_handler.changeAnimation(2, 4, 10, true); 
             transform.localScale = new Vector3( initial_scale, initial_scale, 1 ); 
@@ -88,7 +88,7 @@ public class Bomb : CellObject {
 
         } else if( phase == 1 ) {					// landing phase
 	    currentSpeed = Mathf.Lerp( currentSpeed, speed*1.5f, Time.deltaTime );
-   	    transform.position -= Vector3.up * speed * Time.deltaTime;
+   	    transform.position -= Vector3.up * currentSpeed * Time.deltaTime;
             if( transform.position.y - landing_target.transform.position.y < 0f ) 
             {
                 transform.position = landing_target.transform.position;

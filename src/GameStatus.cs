@@ -172,7 +172,7 @@ public class GameStatus : MonoBehaviour
 		{
 			this.check_point_reached = false;
 			this.check_point_text = false;		
-			this.desired_timescale = 1f;
+			this.desired_timescale = this.pause ? 0f : 1f;
 			// Music is not resumed when level_stage is 5.
 			if(references.Level_handler.level_stage != 5)
 			{

@@ -27,7 +27,7 @@ public class TNT : CellObject {
     }
 
     public override void GridNewTurn() {
-        if(phase < 4 && landing_pos_reached) {  // the mine can be triggered after it landed unless it is already destroyed or in animation phase  
+        if(phase < 3 && landing_pos_reached) {  // the mine can be triggered after it landed unless it is already destroyed or in animation phase  
             if(grid_cell_reference != null && grid_cell_reference.grid_y <= 6) {
                 --timer;    // timer initialized to 2
             }
@@ -125,7 +125,7 @@ public class TNT : CellObject {
 
         } else if( phase == 1 ) {	// landing phase
 	    currentSpeed = Mathf.Lerp( currentSpeed, speed*1.5f, Time.deltaTime );
-   	    transform.position -= Vector3.up * speed * Time.deltaTime;
+   	    transform.position -= Vector3.up * currentSpeed * Time.deltaTime;
             if( transform.position.y - grid_cell_reference.transform.position.y < 0f ) 
             {
                 transform.position = grid_cell_reference.transform.position;

@@ -344,6 +344,29 @@ public class LevelTests {
 		Play.NoErrors ();
 	}
 
+	// Escape pressed as the toad hops onto the coin: the checkpoint runs, then the pause holds
+	[Fact]
+	public void PauseJustBeforeTheCoinHoldsAfterTheCheckpoint () {
+		start ("Tutorial", "4");
+		References r = R;
+		calm ();
+		Cell coin_cell = put (r.Level_handler.plain_cell, 2, 2, r.Level_handler.stage_coin);
+		Vector3 offset = r.Toad.transform.position - r.Toad.GetCurrentCell ().transform.position;
+		drop ();
+		until (() => Vector2.Distance (r.Toad.transform.position - offset, coin_cell.transform.position) < 0.2f, 10);
+		Play.Escape ();
+		Assert.True (r.Game_status.Pause && r.Game_status.Check_point_pause);
+		until (() => !r.Game_status.Check_point_pause, 5);
+		Play.Wait (1);
+		Assert.True (r.Game_status.Pause);
+		Assert.True (Time.timeScale < 0.01f);
+		Assert.True (Play.Drawn (r.GUI_drawing.pause_resume));
+		Play.Tap (r.GUI_drawing.GetResumeRect ());
+		Play.Wait (1);
+		Assert.True (Time.timeScale > 0.9f);
+		Play.NoErrors ();
+	}
+
 	// The player's block docks onto three spikes
 	static void loseAllHearts () {
 		calm ();

@@ -153,9 +153,16 @@ public class SceneTests {
 		References references = Level1 ();
 		Vector3 start = Camera.main.transform.position;
 		references.Screen_shake.cameraShake (5f, 0.25f);
-		Play.Wait (0.2f);
-		Assert.True (Vector3.Distance (start, Camera.main.transform.position) > 0.01f);
-		Assert.Equal (start.z, Camera.main.transform.position.z);
+		// Sideways and up or down, never in depth
+		float sideways = 0, upright = 0;
+		for (int i = 0; i < 12; i++) {
+			Program.Frames (1);
+			Vector3 moved = Camera.main.transform.position - start;
+			sideways = Math.Max (sideways, Math.Abs (moved.x));
+			upright = Math.Max (upright, Math.Abs (moved.y));
+			Assert.Equal (start.z, Camera.main.transform.position.z);
+		}
+		Assert.True (sideways > 0.01f && upright > 0.01f);
 		Play.Wait (3f);
 		Assert.True (Vector3.Distance (start, Camera.main.transform.position) < 0.01f);
 		Play.NoErrors ();
