@@ -56,7 +56,6 @@ namespace UnityEngine {
 		public static Vector3 Cross (Vector3 a, Vector3 b) {
 			return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
-
 	}
 
 	public struct Quaternion {
@@ -164,7 +163,6 @@ namespace UnityEngine {
 		public bool Contains (Vector2 point) {
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
-
 	}
 
 	public static class Mathf {
