@@ -201,7 +201,7 @@ public class GUIDrawing : MonoBehaviour {
 				
 			}
 			
-			if(references.Game_status.Check_point_reached){
+			if(references.Game_status.Check_point_text){
 				GUI.DrawTexture(new Rect(0,0, Screen.width, Screen.height), pause_bg);
 				float h = Screen.width*0.9f;
 				Rect pos = new Rect(Screen.width*0.5f-h*0.5f, Screen.height*0.45f-checkpoint_texture.height*0.5f, h,h);

@@ -20,7 +20,7 @@ public class GameStatus : MonoBehaviour
 	private bool level_start;
 	private bool pause;
 	private bool game_over;
-	private bool check_point_reached;
+	private bool check_point_pause;
 	private bool check_point_text;
 	private bool boss_fight;
 	
@@ -75,7 +75,7 @@ public class GameStatus : MonoBehaviour
 	/// Reports the frozen text phase of a checkpoint, which starts after the particle effect has
 	/// played.
 	/// </summary>
-	public bool Check_point_reached
+	public bool Check_point_text
 	{
 		get{return this.check_point_text; }
 	}
@@ -85,7 +85,7 @@ public class GameStatus : MonoBehaviour
 	/// </summary>
 	public bool Check_point_pause
 	{
-		get{return this.check_point_reached; }
+		get{return this.check_point_pause; }
 	}
 	
 	public bool Tutorial_pause
@@ -163,14 +163,14 @@ public class GameStatus : MonoBehaviour
 		}
 		
 		// Example: a checkpoint reached at real time 10 shows its text at 12 and resumes at 14.
-		if(this.check_point_reached && Time.realtimeSinceStartup > this.check_point_text_time)
+		if(this.check_point_pause && Time.realtimeSinceStartup > this.check_point_text_time)
 		{
 			this.check_point_text = true;
 			this.desired_timescale = 0f;
 		}
 		if(this.check_point_text && Time.realtimeSinceStartup > this.check_point_end_time)
 		{
-			this.check_point_reached = false;
+			this.check_point_pause = false;
 			this.check_point_text = false;		
 			this.desired_timescale = this.pause ? 0f : 1f;
 			// Music is not resumed when level_stage is 5.
@@ -236,7 +236,7 @@ public class GameStatus : MonoBehaviour
 	{
 		// Pausing is blocked during the checkpoint text and after game over, because those phases
 		// set the time scale themselves.
-		if(!Check_point_reached && !game_over)
+		if(!Check_point_text && !game_over)
 		{
 			this.pause = !this.pause;
 			if(this.pause)
@@ -284,7 +284,7 @@ public class GameStatus : MonoBehaviour
 	
 	public void CheckPointReached(Vector3 coin_position)
 	{
-		this.check_point_reached = true;
+		this.check_point_pause = true;
 		this.check_point_effect.transform.position = coin_position;
 		check_point_effect.Emit(20);
 		if(music)

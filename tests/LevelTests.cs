@@ -111,7 +111,7 @@ public class LevelTests {
 		Assert.False (r.GetComponentInChildren<MusicHandler> ().level_theme.isPlaying);
 		Assert.True (r.GetComponent<AudioSource> ().isPlaying);
 		Play.Wait (3);
-		Assert.True (r.Game_status.Check_point_reached);
+		Assert.True (r.Game_status.Check_point_text);
 		Assert.True (Play.Drawn (r.GUI_drawing.checkpoint_texture));
 		Assert.True (Time.timeScale < 0.01f);
 		Assert.Equal (2, r.Toad.GetCurrentCell ().grid_y);
