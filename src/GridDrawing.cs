@@ -120,17 +120,17 @@ public class GridDrawing : MonoBehaviour
 		return (impossible_path_block [0].position + impossible_path_block [1].position +impossible_path_block [2].position) / 3.0f;
 	}
 		
-	public void DrawPotentialNewPath(int newPath_block_1_x, int newPath_block_1_y, int index) {
-		float block_y = bottommost + vertical_block_distance * newPath_block_1_y - vertical_block_distance * grid_handler.turn_timer;
+	public void DrawPotentialNewPath(int grid_x, int grid_y, int index) {
+		float block_y = bottommost + vertical_block_distance * grid_y - vertical_block_distance * grid_handler.turn_timer;
 
 		float block_z = block_y / topmost - 0.5f;
-		impossible_path_block[index].position = new Vector3(leftmost + horizontal_block_distance * newPath_block_1_x, block_y, 10.0f);
-		future_path_block[index].position = new Vector3(leftmost + horizontal_block_distance * newPath_block_1_x, block_y, block_z);
+		impossible_path_block[index].position = new Vector3(leftmost + horizontal_block_distance * grid_x, block_y, 10.0f);
+		future_path_block[index].position = new Vector3(leftmost + horizontal_block_distance * grid_x, block_y, block_z);
 	}
 
-	public void DrawImpossibleNewPath(int newPath_block_1_x, int newPath_block_1_y, int index) {
-		float block_x = leftmost + horizontal_block_distance * newPath_block_1_x;
-		float block_y = bottommost + vertical_block_distance * newPath_block_1_y - vertical_block_distance * grid_handler.turn_timer;
+	public void DrawImpossibleNewPath(int grid_x, int grid_y, int index) {
+		float block_x = leftmost + horizontal_block_distance * grid_x;
+		float block_y = bottommost + vertical_block_distance * grid_y - vertical_block_distance * grid_handler.turn_timer;
 		float block_z = -4.0f;
 
 		impossible_path_block[index].position = new Vector3(block_x, block_y, block_z);
