@@ -237,15 +237,15 @@ public class FallingBlocks : MonoBehaviour {
         if (chosen_block_index == 4) { middle_block.position += new Vector3(-0.25f, -0.25f, 0f); }
         if (chosen_block_index == 5) { middle_block.position += new Vector3(-0.25f, 0.25f, 0f); }
 
-        active_block_1_end_check_positions[0] = ((block_docking & ADENINE_1_MASK) == ADENINE_1_MASK);
-        active_block_1_end_check_positions[1] = ((block_docking & GUANINE_1_MASK) == GUANINE_1_MASK);
-        active_block_1_end_check_positions[2] = ((block_docking & THYMINE_1_MASK) == THYMINE_1_MASK);
-        active_block_1_end_check_positions[3] = ((block_docking & CYTOSINE_1_MASK) == CYTOSINE_1_MASK);
+        active_block_1_end_check_positions[ADENINE_TOP] = ((block_docking & ADENINE_1_MASK) == ADENINE_1_MASK);
+        active_block_1_end_check_positions[GUANINE_RIGHT] = ((block_docking & GUANINE_1_MASK) == GUANINE_1_MASK);
+        active_block_1_end_check_positions[THYMINE_BOTTOM] = ((block_docking & THYMINE_1_MASK) == THYMINE_1_MASK);
+        active_block_1_end_check_positions[CYTOSINE_LEFT] = ((block_docking & CYTOSINE_1_MASK) == CYTOSINE_1_MASK);
 
-        active_block_2_end_check_positions[0] = ((block_docking & ADENINE_2_MASK) == ADENINE_2_MASK);
-        active_block_2_end_check_positions[1] = ((block_docking & GUANINE_2_MASK) == GUANINE_2_MASK);
-        active_block_2_end_check_positions[2] = ((block_docking & THYMINE_2_MASK) == THYMINE_2_MASK);
-        active_block_2_end_check_positions[3] = ((block_docking & CYTOSINE_2_MASK) == CYTOSINE_2_MASK);
+        active_block_2_end_check_positions[ADENINE_TOP] = ((block_docking & ADENINE_2_MASK) == ADENINE_2_MASK);
+        active_block_2_end_check_positions[GUANINE_RIGHT] = ((block_docking & GUANINE_2_MASK) == GUANINE_2_MASK);
+        active_block_2_end_check_positions[THYMINE_BOTTOM] = ((block_docking & THYMINE_2_MASK) == THYMINE_2_MASK);
+        active_block_2_end_check_positions[CYTOSINE_LEFT] = ((block_docking & CYTOSINE_2_MASK) == CYTOSINE_2_MASK);
 
     }
 
@@ -317,10 +317,10 @@ public class FallingBlocks : MonoBehaviour {
     }
 
     public void setEndDockings(bool adenine, bool guanine, bool thymine, bool cytosine) {
-        active_path_end_check_positions[0] = adenine;
-        active_path_end_check_positions[1] = guanine;
-        active_path_end_check_positions[2] = thymine;
-        active_path_end_check_positions[3] = cytosine;
+        active_path_end_check_positions[ADENINE_TOP] = adenine;
+        active_path_end_check_positions[GUANINE_RIGHT] = guanine;
+        active_path_end_check_positions[THYMINE_BOTTOM] = thymine;
+        active_path_end_check_positions[CYTOSINE_LEFT] = cytosine;
     }
 
     public void BurstBubble(int bubble) {
