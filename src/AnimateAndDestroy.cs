@@ -17,7 +17,7 @@ public class AnimateAndDestroy : MonoBehaviour {
 	void Start () {
 		animation = GetComponent<AnimateTiledTexture>();
 		animation.changeAnimation(row, length, fps, false);
-		Destroy(this.gameObject, (float)length/(float)fps);
+		Destroy(this.gameObject, (float)length/fps);
 	}
 		
 	// Update is called once per frame

@@ -115,8 +115,8 @@ public class Bubble : MonoBehaviour {
     }
 
     void setScreenPosition() {
-        screen_position.center = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
-        float radius = Vector2.Distance((Vector2)Camera.main.WorldToScreenPoint(transform.position - Vector3.right * transform.localScale.x * 0.5f), (Vector2)Camera.main.WorldToScreenPoint(transform.position + Vector3.right * transform.localScale.x * 0.5f));
+        screen_position.center = Camera.main.WorldToScreenPoint(transform.position);
+        float radius = Vector2.Distance(Camera.main.WorldToScreenPoint(transform.position - Vector3.right * transform.localScale.x * 0.5f), Camera.main.WorldToScreenPoint(transform.position + Vector3.right * transform.localScale.x * 0.5f));
         screen_position.width = radius; screen_position.height = radius;
     }
 

@@ -60,7 +60,7 @@ public class Cell : MonoBehaviour {
 		
 		// The texture is a strip of variants_number frames; e.g. 4 gives a scale of 0.25 and an
 		// offset of 0, 0.25, 0.5 or 0.75, since Random.Range excludes its int maximum.
-		renderer.material.mainTextureScale = new Vector2((float)(1/(float)variants_number ), 1 );
+		renderer.material.mainTextureScale = new Vector2(1/(float)variants_number, 1 );
 		renderer.material.mainTextureOffset = new Vector2(Random.Range(0,variants_number)*renderer.material.mainTextureScale.x, 1);
 		
 		playerStats = Camera.main.GetComponent<PlayerStats>();

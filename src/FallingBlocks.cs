@@ -180,8 +180,6 @@ public class FallingBlocks : MonoBehaviour {
             if (!references.Game_status.Check_point_pause && !references.Grid_drawing.tsunami && !references.Game_status.Tutorial_pause) {
                 falling_block.position -= Vector3.up * (1f / references.Grid_handler.turnDuration()) * falling_block_relative_speed * Time.deltaTime;
             }
-
-            Vector3 current_block_position = falling_block.position;
         }
         else {
             falling_block.position = 100*Vector3.one;

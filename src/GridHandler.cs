@@ -626,9 +626,7 @@ public class GridHandler : MonoBehaviour
 	// Miscellaneous
 
 	public string CurrentGridToString() {
-		String grid_string = String.Empty;
-
-		return grid_string;
+		return String.Empty;
 	}
 
 }

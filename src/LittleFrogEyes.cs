@@ -45,8 +45,7 @@ public class LittleFrogEyes : MonoBehaviour {
 		if(!battito&Time.time>nextBattito){
 			battito=true;
 			battitoEndTime=Time.time+battito_duration;
-			float realeValue=Random.value;
-			if(realeValue<battito_combinato_chance){
+			if(Random.value<battito_combinato_chance){
 				little_frog_1_eye_left.enabled=true;
 				little_frog_1_eye_right.enabled=true;
 			}else if(Random.value<0.5f){
